@@ -107,10 +107,13 @@ namespace UnityEngine
             {
                 var toCentre = c.transform.position - ray.origin;
                 float along = Vector3.Dot(toCentre, ray.direction), gap = c.radius * c.radius - Vector3.Dot(toCentre, toCentre) + along * along;
-                if (toCentre.magnitude <= c.radius || gap < 0 || along - MathF.Sqrt(gap) < 0 || along - MathF.Sqrt(gap) >= best)
+                if (toCentre.magnitude <= c.radius || gap < 0)
                     continue;
-                best = along - MathF.Sqrt(gap);
-                hit = new RaycastHit { collider = c, point = ray.origin + ray.direction * best };
+                var distance = along - MathF.Sqrt(gap);
+                if (distance < 0 || distance >= best)
+                    continue;
+                best = distance;
+                hit = new RaycastHit { collider = c, point = ray.origin + ray.direction * distance };
             }
             return hit.collider != null;
         }
