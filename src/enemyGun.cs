@@ -62,7 +62,7 @@ public class enemyGun : MonoBehaviour
             Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation) as Rigidbody;
             Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
             bulletObject.AddForce(leftGunFireLocation.up * 20); // Amount of force
-            bulletObject2.AddForce(leftGunFireLocation.up * 20); // Amount of force
+            bulletObject2.AddForce(rightGunFireLocation.up * 20); // Amount of force
             // Volume falls off with distance. For example, 15 / 60 units = 0.25.
             gunShoot.volume = fadeDistance / Vector3.Distance(this.gameObject.transform.position, player.transform.position);
             gunShoot.Play();

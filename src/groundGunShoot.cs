@@ -73,7 +73,7 @@ public class groundGunShoot : MonoBehaviour
             }
             else {
                 Rigidbody bulletObject = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
-                bulletObject.AddForce(leftGunFireLocation.up * force); // Amount of force
+                bulletObject.AddForce(rightGunFireLocation.up * force); // Amount of force
                 whichGunToFire = 0;
             }
             gunShoot.volume = fadeDistance / Vector3.Distance(this.gameObject.transform.position, player.transform.position);

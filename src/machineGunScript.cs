@@ -51,7 +51,7 @@ public class machineGunScript : MonoBehaviour {
             Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation) as Rigidbody;
             Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
             bulletObject.AddForce((leftGunFireLocation.up + new Vector3(0, 0, 0)) * 20); // Amount of force
-            bulletObject2.AddForce((leftGunFireLocation.up + new Vector3(0, 0, 0)) * 20); // Amount of force
+            bulletObject2.AddForce((rightGunFireLocation.up + new Vector3(0, 0, 0)) * 20); // Amount of force
 
             gunShoot.Play();
 

@@ -28,9 +28,10 @@ public class JobTests
     public void PlayerGunsFireBothBarrelsOncePerCooldown()
     {
         var guns = new Level().guns;
+        guns.rightGunFireLocation.localRotation = Quaternion.LookRotation(new Vector3(0, 1, 9)); // barrels not parallel
         guns.toFireSetOn();
         Frames(1);
-        Assert.Equal(new Vector3(0, 20, 0), Last("Bullet").GetComponent<Rigidbody>().velocity);
+        Assert.Equal(guns.rightGunFireLocation.up * 20, Last("Bullet").GetComponent<Rigidbody>().velocity);
         Assert.True(Count("Bullet") == 2 && guns.gunShoot.isPlaying && guns.muzzleFlashLeft.activeSelf && guns.muzzleFlashRight.activeSelf);
         Frames(2);
         Assert.False(Count("Bullet") != 2 || guns.muzzleFlashLeft.activeSelf || guns.muzzleFlashRight.activeSelf);
@@ -63,8 +64,10 @@ public class JobTests
     {
         var level = new Level();
         var gun = level.enemy.GetComponentsInChildren<enemyGun>()[0];
+        gun.rightGunFireLocation.localRotation = Quaternion.LookRotation(new Vector3(0, 1, 9));
         Frames(1);
         Assert.Equal(2, Count("EnemyBullet"));
+        Assert.Equal(gun.rightGunFireLocation.up * 20, Last("EnemyBullet").GetComponent<Rigidbody>().velocity);
         Assert.Equal(15 / Vector3.Distance(gun.transform.position, level.player.transform.position), gun.gunShoot.volume, 2);
         Make("Rock", null, 0, 30, 75).AddComponent<Collider>().radius = 5;
         Frames(4);
@@ -79,6 +82,7 @@ public class JobTests
     {
         var level = new Level();
         var (dome, cannon) = (level.gunDamage.dome.transform, level.gunDamage.vickerGuns.GetComponent<groundGunShoot>());
+        cannon.rightGunFireLocation.localRotation = Quaternion.LookRotation(new Vector3(0, 1, 9));
         level.gun.SendMessage("OnTriggerEnter", level.player.GetComponent<Collider>());
         float Facing() => Vector3.Dot(dome.forward, (level.player.transform.position - dome.position).normalized);
         bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 1;
@@ -90,7 +94,7 @@ public class JobTests
         Assert.Equal(1, Count("Shell"));
         Frames(5);
         Assert.True(Count("Shell") == 2 && Near(cannon.rightGunFireLocation.position, Last("Shell").transform.position));
-        Assert.True(Near(cannon.leftGunFireLocation.up * 200, Last("Shell").GetComponent<Rigidbody>().velocity));
+        Assert.True(Near(cannon.rightGunFireLocation.up * 200, Last("Shell").GetComponent<Rigidbody>().velocity));
     }
 
     [Fact]
