@@ -107,7 +107,7 @@ public class enableAndDisableGun : MonoBehaviour {
         player.GetComponent<planeScript>().addKill();
 
         
-        this.gameObject.GetComponent<enableAndDisableGun>().enabled = false;
+        enabled = false;
     }
 
     IEnumerator toDestroyGun() {
@@ -120,7 +120,7 @@ public class enableAndDisableGun : MonoBehaviour {
     {
         // The trigger wakes the gun only while the player is inside and the gun is intact. Leaving
         // the trigger always puts it back to sleep.
-        if (col.GetComponent<Collider>().tag == "Player" && isDestroyed == 0)
+        if (col.tag == "Player" && isDestroyed == 0)
         {
             dome.GetComponent<groundGunScript>().enabled = true;
 
@@ -133,7 +133,7 @@ public class enableAndDisableGun : MonoBehaviour {
     }
     void OnTriggerExit(Collider col)
     {
-        if (col.GetComponent<Collider>().tag == "Player")
+        if (col.tag == "Player")
         {
             dome.GetComponent<groundGunScript>().enabled = false;
 

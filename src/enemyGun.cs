@@ -59,8 +59,8 @@ public class enemyGun : MonoBehaviour
     {
         if (canFire == 1)
         {
-            Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation) as Rigidbody;
-            Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
+            Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation);
+            Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation);
             bulletObject.AddForce(leftGunFireLocation.up * 20); // Amount of force
             bulletObject2.AddForce(rightGunFireLocation.up * 20); // Amount of force
             // Volume falls off with distance. For example, 15 / 60 units = 0.25.

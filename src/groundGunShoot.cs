@@ -67,12 +67,12 @@ public class groundGunShoot : MonoBehaviour
             // whichGunToFire flips on every shot, so the left and right barrels alternate.
             if (whichGunToFire == 0)
             {
-                Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation) as Rigidbody;
+                Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation);
                 bulletObject.AddForce(leftGunFireLocation.up * force); // Amount of force
                 whichGunToFire = 1;
             }
             else {
-                Rigidbody bulletObject = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
+                Rigidbody bulletObject = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation);
                 bulletObject.AddForce(rightGunFireLocation.up * force); // Amount of force
                 whichGunToFire = 0;
             }

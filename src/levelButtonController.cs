@@ -91,7 +91,7 @@ public class levelButtonController : MonoBehaviour {
 			// Level 1 is skipped here. A missing key reads as 0, so locked levels keep their scene
 			// setting.
 			if (levelsUnlocked [i] == 1 && i != 1)
-                levelButtons[i - 1].GetComponent<Button>().interactable = true;
+                levelButtons[i - 1].interactable = true;
 		}
 	}
 

@@ -48,10 +48,10 @@ public class machineGunScript : MonoBehaviour {
     public void fireGuns() {
         if (canFire == 1)
         {
-            Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation) as Rigidbody;
-            Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation) as Rigidbody;
-            bulletObject.AddForce((leftGunFireLocation.up + new Vector3(0, 0, 0)) * 20); // Amount of force
-            bulletObject2.AddForce((rightGunFireLocation.up + new Vector3(0, 0, 0)) * 20); // Amount of force
+            Rigidbody bulletObject = Instantiate(bulletPrefab, leftGunFireLocation.position, leftGunFireLocation.rotation);
+            Rigidbody bulletObject2 = Instantiate(bulletPrefab, rightGunFireLocation.position, rightGunFireLocation.rotation);
+            bulletObject.AddForce(leftGunFireLocation.up * 20); // Amount of force
+            bulletObject2.AddForce(rightGunFireLocation.up * 20); // Amount of force
 
             gunShoot.Play();
 
