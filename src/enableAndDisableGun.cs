@@ -77,8 +77,8 @@ public class enableAndDisableGun : MonoBehaviour {
 
 
 
-        Renderer[] rendForEnginePartTwo = GetComponentsInChildren<Renderer>();
-        foreach (Renderer r in rendForEnginePartTwo)
+        Renderer[] renders = GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in renders)
         {
             rend.material.SetTexture("_MainTex", blownUpTexture);
         }

@@ -116,8 +116,8 @@ public class enemyPlane : MonoBehaviour {
         
         engineVol.Stop();
 
-        Renderer[] rendsTwo = transform.GetComponentsInChildren<Renderer>();
-        foreach (var r in rendsTwo) {
+        Renderer[] rends = transform.GetComponentsInChildren<Renderer>();
+        foreach (var r in rends) {
             if(r.gameObject.tag != "Fireball")
                 r.material.mainTexture = blownUpTexture;
         }
