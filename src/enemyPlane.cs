@@ -137,7 +137,7 @@ public class enemyPlane : MonoBehaviour {
             GameObject vickersObject = this.gameObject.transform.Find("VickersGuns").gameObject;
             vickersObject.SetActive(false);
         }
-        catch (Exception e) {
+        catch (Exception) {
             Debug.Log("No guns found");
         }
 

@@ -107,7 +107,7 @@ public class levelButtonController : MonoBehaviour {
             // The catch covers a banner that was never created.
             mobileAds.bannerView.Hide();
         }
-        catch (Exception e)
+        catch (Exception)
         {
             print("No ads initialized");
         }
